@@ -1,0 +1,81 @@
+// Stand-in for the UnityScript runtime library (not the library): the builtins, the dynamic calls that hand
+// on to Boo's RuntimeServices, and the `length` extension that the runtime registers with Boo.
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.CompilerServices;
+using Boo.Lang.Runtime;
+
+namespace UnityScript.Lang
+{
+	public static class UnityBuiltins
+	{
+		public static int parseInt(string value) { return int.Parse(value, CultureInfo.InvariantCulture); }
+		public static int parseInt(float value) { return (int)value; }
+		public static float parseFloat(string value) { return float.Parse(value, CultureInfo.InvariantCulture); }
+	}
+
+	public static class UnityRuntimeServices
+	{
+		public abstract class ValueTypeChange
+		{
+			public abstract void Propagate();
+		}
+
+		// Writes a changed value-type member back into the object that holds it.
+		public class MemberValueTypeChange : ValueTypeChange
+		{
+			private readonly object target, value;
+			private readonly string member;
+
+			public MemberValueTypeChange(object target, string member, object value)
+			{
+				this.target = target;
+				this.member = member;
+				this.value = value;
+			}
+
+			public override void Propagate()
+			{
+				if (value is ValueType) RuntimeServices.SetProperty(target, member, value);
+			}
+		}
+
+		public static object Invoke(object target, string name, object[] args, Type scriptBaseType)
+		{
+			return RuntimeServices.Invoke(target, name, args);
+		}
+
+		public static void PropagateValueTypeChanges(ValueTypeChange[] changes)
+		{
+			foreach (ValueTypeChange change in changes) change.Propagate();
+		}
+
+		[ModuleInitializer]
+		internal static void RegisterExtensions()
+		{
+			RuntimeServices.RegisterExtensions(LengthExtension());
+		}
+
+		// Boo takes `length` from a public static property with one parameter (the collection), marked as an
+		// extension; C# can't declare such a property, so it is emitted.
+		private static Type LengthExtension()
+		{
+			ModuleBuilder module = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("UnityScript.Lang.Extensions"), AssemblyBuilderAccess.Run).DefineDynamicModule("Extensions");
+			TypeBuilder type = module.DefineType("UnityScript.Lang.Extensions", TypeAttributes.Public | TypeAttributes.Abstract | TypeAttributes.Sealed);
+			CustomAttributeBuilder extension = new CustomAttributeBuilder(typeof(ExtensionAttribute).GetConstructor(Type.EmptyTypes), new object[0]);
+			MethodBuilder getter = type.DefineMethod("get_length", MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.SpecialName | MethodAttributes.HideBySig, typeof(int), new[] { typeof(ICollection) });
+			getter.SetCustomAttribute(extension);
+			ILGenerator il = getter.GetILGenerator();
+			il.Emit(OpCodes.Ldarg_0);
+			il.Emit(OpCodes.Callvirt, typeof(ICollection).GetProperty("Count").GetGetMethod());
+			il.Emit(OpCodes.Ret);
+			PropertyBuilder property = type.DefineProperty("length", PropertyAttributes.None, typeof(int), new[] { typeof(ICollection) });
+			property.SetGetMethod(getter);
+			property.SetCustomAttribute(extension);
+			return type.CreateType();
+		}
+	}
+}
