@@ -28,7 +28,7 @@ public static class Program
 		for (int i = 0; i < Math.Round(seconds / Engine.FrameTime); i++) Engine.Frame();
 	}
 
-	private static bool Run(string line)
+	public static bool Run(string line)
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith("#")) return true;

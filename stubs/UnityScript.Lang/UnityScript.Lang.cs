@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using Boo.Lang.Runtime;
+using Boo.Lang.Runtime.DynamicDispatching;
 
 namespace UnityScript.Lang
 {
@@ -57,6 +58,10 @@ namespace UnityScript.Lang
 		internal static void RegisterExtensions()
 		{
 			RuntimeServices.RegisterExtensions(LengthExtension());
+			// Boo emits each dispatcher as a method owned by the target's type, which .NET (unlike Mono) refuses
+			// for arrays; the one array property that the scripts read by name, byte[].Length (Md5), is given here.
+			DispatcherCache cache = (DispatcherCache)typeof(RuntimeServices).GetField("_cache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			cache.Get(new DispatcherKey(typeof(byte[]), "Length", Type.EmptyTypes), () => (target, args) => ((Array)target).Length);
 		}
 
 		// Boo takes `length` from a public static property with one parameter (the collection), marked as an
