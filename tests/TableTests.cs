@@ -18,6 +18,8 @@ public class TableTests
 		GUINavegation.gamestate = "RESTART";
 		GUINavegation.score1 = GUINavegation.score2 = 0;
 		GUINavegation.currentplayer = 1;
+		GUINavegation.rounds1 = GUINavegation.rounds2 = GUINavegation.turns1 = GUINavegation.turns2 = 0;
+		Ball_Spin_Keno.Masse = false;
 		Engine.Load("Game_KenoPool");
 		Run("wait 0.1");
 		TableFixture.Reports.Clear();
@@ -42,6 +44,19 @@ public class TableTests
 		Run("wait 0.1");
 		Assert.Equal("About", Application.loadedLevelName);
 		Assert.NotEqual("RESTART", GUINavegation.gamestate);
+	}
+
+	[Fact]
+	public void TheSampleBallsTiltIsGivenAsSpin()
+	{
+		foreach (bool masse in new[] { false, true })
+		{
+			Rigidbody cue = NewTable().rigidbody;
+			Ball_Spin_Keno.Masse = masse;
+			Run("hold up 0.2; hold right 0.3; wait 0.4; drag Ball 0 612 517; drop Ball 0");
+			Assert.Equal(masse ? "(3.3, 0.0, -5.0)" : "(0.0, -5.0, 3.3)", cue.angularVelocity.ToString());
+			Assert.Equal(0.25f, Cushion_Hit.spinspeed, 3);
+		}
 	}
 
 	[Fact]
@@ -159,6 +174,9 @@ public class TableTests
 		{
 			Assert.Equal(winner, GUINavegation.winner);
 			Assert.True(GUINavegation.finished);
+			Run("click Yes; wait 0.02");
+			Assert.Equal(new[] { winner == "Bob" ? 0 : 1, winner == "Ann" ? 0 : 1 }, new[] { GUINavegation.rounds1, GUINavegation.rounds2 });
+			Assert.Equal("RESTART", GUINavegation.gamestate);
 		}
 		else
 		{
