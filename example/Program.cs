@@ -32,8 +32,7 @@ public static class Program
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith("#")) return true;
-		string rest = line.Substring(words[0].Length).Trim();
-		string allButLast = words.Length > 1 ? string.Join(" ", words.Skip(1).Take(words.Length - 2)) : "";
+		string rest = string.Join(" ", words.Skip(1));
 		switch (words[0])
 		{
 			case "quit":
@@ -53,7 +52,7 @@ public static class Program
 				break;
 			case "type":
 				GUI.typeField = GUI.focusField = int.Parse(words[1]);
-				GUI.typeText = words.Length > 2 ? rest.Substring(words[1].Length).Trim() : "";
+				GUI.typeText = string.Join(" ", words.Skip(2));
 				Engine.Frame();
 				break;
 			case "slide":
@@ -67,7 +66,7 @@ public static class Program
 				break;
 			case "hold":
 				// The key stays down for the next S seconds of game time, while the commands that follow run.
-				Input.heldUntil[allButLast] = Time.time + Number(words[words.Length - 1]);
+				Input.heldUntil[string.Join(" ", words.Skip(1).Take(words.Length - 2))] = Time.time + Number(words[words.Length - 1]);
 				break;
 			case "wheel":
 				Input.wheel = Number(words[1]);
@@ -94,7 +93,7 @@ public static class Program
 				Engine.Frame();
 				break;
 			case "send":
-				Object(words[1]).SendMessage(words[2], words.Length > 3 ? rest.Substring(words[1].Length).Trim().Substring(words[2].Length).Trim() : null);
+				Object(words[1]).SendMessage(words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
 				Engine.Frame();
 				break;
 			default:

@@ -6,7 +6,7 @@ public partial class GUIAbout
 	// The key code for an email and a product ("Keno", "PayPerPlay", "Subscription").
 	public static string generatePassword(object email, string product)
 	{
-		string hash = Md5.Md5Sum(((string)email).ToLower() + "|" + product);
+		string hash = Md5.Md5Sum((string)email + product);
 		string code = string.Empty;
 		for (int i = 0; i < hash.Length; i++)
 		{
