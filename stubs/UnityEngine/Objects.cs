@@ -42,21 +42,15 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool kept;
-		private bool _active = true;
 		public Transform transform;
+		// An inactive object runs nothing; once active it gets Awake and Start in the next frame.
+		public bool active = true;
 
 		public GameObject(string name)
 		{
 			this.name = name;
 			transform = AddComponent<Transform>();
 			Engine.objects.Add(this);
-		}
-
-		// An inactive object runs nothing; once active it gets Awake and Start in the next frame.
-		public bool active
-		{
-			get { return _active; }
-			set { _active = value; }
 		}
 
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -233,7 +227,6 @@ namespace UnityEngine
 		public static void Load(string name)
 		{
 			pendingLevel = null;
-			if (!levels.ContainsKey(name)) { Report("no level " + name); return; }
 			foreach (GameObject go in objects.ToArray()) if (!go.kept) Object.Destroy(go);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = levelNames.IndexOf(name);
@@ -278,7 +271,6 @@ namespace UnityEngine
 			if (co.done || co.owner.destroyed) { co.done = true; return false; }
 			if (!co.owner.gameObject.active || co.frame == frameCount) return false;
 			if (co.wait is WaitForSeconds) return Time.time >= co.resumeAt - 0.0001f;
-			if (co.wait is Coroutine) return ((Coroutine)co.wait).done;
 			return true;
 		}
 
