@@ -27,11 +27,9 @@ app.Run(async context =>
 	}
 	else if (file == "display.php")
 	{
-		lock (scores)
-		{
-			var best = scores.OrderByDescending(s => s.Score).Take(100);
-			context.Response.WriteAsync(string.Concat(best.Select(s => s.Name + " " + s.Score + "\n"))).Wait();
-		}
+		string list;
+		lock (scores) list = string.Concat(scores.OrderByDescending(s => s.Score).Take(100).Select(s => s.Name + " " + s.Score + "\n"));
+		await context.Response.WriteAsync(list);
 	}
 	else if (file == "addscore.php" && int.TryParse(request.Query["score"], NumberStyles.Integer, CultureInfo.InvariantCulture, out int score))
 	{
