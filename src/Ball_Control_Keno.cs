@@ -99,6 +99,7 @@ public class Ball_Control_Keno : MonoBehaviour
 				balls[i].transform.eulerAngles = Vector3.zero;
 			}
 		}
+		// The shot ends when every ball has stopped, once the shot's own frames have passed.
 		if (Ball_Spin_Keno.validshot && Ball_Spin_Keno.allstopped && Time.time > shottime + 0.1f)
 		{
 			Ball_Spin_Keno.validshot = false;
