@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class Levels
 {
-	public static readonly string[] Holes = { "1", "2", "3", "4", "5", "6", "7", "8", "Keno" };
+	public static readonly string[] Holes = { "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "14", "15", "Keno" };
 
 	public static void Register()
 	{
@@ -107,11 +107,11 @@ public static class Levels
 			typeof(Camera_Control_Keno).GetField(field).SetValue(view, balls[i].transform);
 		}
 
-		// The Keno board below the table: eight numbered holes and the Keno hole.
+		// The Keno board below the table (z below -7.2, x outside -2..2): holes 1 to 8 on the left, 9 to 15 and Keno on the right.
 		for (int i = 0; i < Holes.Length; i++)
 		{
 			GameObject hole = new GameObject("Hole " + Holes[i]);
-			hole.transform.position = new Vector3(i < 4 ? -2.5f - i : i < 8 ? 2.5f + (i - 4) : 0, -1, -8.5f);
+			hole.transform.position = new Vector3(i < 8 ? -2.5f - i : 2.5f + (i - 8), -1, -8.5f);
 			hole.AddComponent<Collider>();
 			hole.AddComponent<AudioSource>();
 			Hole_Detector detector = hole.AddComponent<Hole_Detector>();

@@ -30,6 +30,20 @@ public static class Program
 
 	public static bool Run(string line)
 	{
+		try
+		{
+			return Command(line);
+		}
+		catch (ArgumentException e)
+		{
+			// A named object that isn't there is reported like an unknown command, and the next line is read.
+			Console.WriteLine(e.Message);
+			return true;
+		}
+	}
+
+	private static bool Command(string line)
+	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith("#")) return true;
 		string rest = string.Join(" ", words.Skip(1));

@@ -83,7 +83,7 @@ public class Ball_Control_Keno : MonoBehaviour
 			}
 			GUINavegation.savingcount = GUINavegation.savedposition.Length;
 		}
-		if (Input.GetKeyDown("escape"))
+		if (Input.GetKeyDown("escape") && aiming)
 		{
 			cancelled = true;
 			ShotLine.SetWidth(0, 0);
@@ -159,10 +159,6 @@ public class Ball_Control_Keno : MonoBehaviour
 			GUINavegation.turns2++;
 		}
 		GUINavegation.checklicense = true;
-		if (Equals(GUINavegation.gamestate, "RESTART"))
-		{
-			GUINavegation.gamestate = "PLAYING";
-		}
 	}
 	
 	private static float Angle(float angle)
@@ -172,6 +168,10 @@ public class Ball_Control_Keno : MonoBehaviour
 	
 	public void EndOfShot()
 	{
+		if (Equals(GUINavegation.gamestate, "RESTART"))
+		{
+			GUINavegation.gamestate = "PLAYING";
+		}
 		if (!Ball_Spin_Keno.ballpocketed)
 		{
 			if (GUISettingss.selectionMode == 1)
@@ -207,6 +207,7 @@ public class Ball_Control_Keno : MonoBehaviour
 		{
 			GUIScores.points = GUINavegation.score1;
 			GUIScores.posted = false;
+			GUINavegation.gamestate = "RESTART";
 			Application.LoadLevel("Scores");
 		}
 	}

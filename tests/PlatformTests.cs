@@ -34,8 +34,8 @@ public class PlatformTests : IClassFixture<WebFixture>
 	[Fact]
 	public void NewGameAndAHoledBallAreSpoken()
 	{
-		string output = Host.Run(web, "wait 6; click New Game; wait 0.1; pocket 3 3", null, "OSXPlayer");
-		Assert.Contains("say volume 1: Your turn Player 1", output);
+		string output = Host.Run(web, "wait 6; click Settings; wait 0.1; type 1 Ann \"Red\"; click Game; wait 0.1; pocket 3 3", null, "OSXPlayer");
+		Assert.Contains("say volume 1: Your turn Ann \"Red\"\n", output);
 		Assert.Matches("say volume 1: [A-Za-z ]+ shot!", output);
 	}
 

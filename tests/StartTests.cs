@@ -51,6 +51,13 @@ public class StartTests : IClassFixture<WebFixture>
 	}
 
 	[Fact]
+	public void ACommandNamingAMissingObjectIsReportedAndTheNextLineRead()
+	{
+		string output = Host.Run(web, "wait 6; pocket 3 Nine; screen");
+		Assert.Contains("no object Hole Nine in Game_KenoPool\nscreen Game_KenoPool", output);
+	}
+
+	[Fact]
 	public void InstructionsShowTheirText()
 	{
 		string output = Host.Run(web, "wait 6; click Instructions; wait 0.1; screen");

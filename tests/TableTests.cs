@@ -20,6 +20,7 @@ public class TableTests
 		GUINavegation.currentplayer = 1;
 		GUINavegation.rounds1 = GUINavegation.rounds2 = GUINavegation.turns1 = GUINavegation.turns2 = 0;
 		Ball_Spin_Keno.Masse = false;
+		GUIAbout.unlocked = false;
 		Engine.Load("Game_KenoPool");
 		Run("wait 0.1");
 		TableFixture.Reports.Clear();
@@ -35,15 +36,35 @@ public class TableTests
 	public void ADragOnTheCueBallShootsAwayFromItAndLockedOpensAbout()
 	{
 		NewTable();
-		Run("drag Ball 0 512 400; key escape; drop Ball 0");
-		Assert.DoesNotContain(reports, r => r.StartsWith("force"));
 		Run("drag Ball 0 612 517; drop Ball 0");
 		string force = Assert.Single(reports, r => r.StartsWith("force Ball 0"));
 		Assert.StartsWith("force Ball 0 (-500.0, 0.0,", force);
 		Assert.Equal(1, GUINavegation.turns1);
 		Run("wait 0.1");
 		Assert.Equal("About", Application.loadedLevelName);
-		Assert.NotEqual("RESTART", GUINavegation.gamestate);
+	}
+
+	[Fact]
+	public void AShotTurnedAwayByTheLicenceLeavesTheGameUnstartedSoGameRacksANewTable()
+	{
+		NewTable();
+		Run("drag Ball 0 612 517; drop Ball 0; wait 0.1; click Game; wait 0.1");
+		Assert.Equal("Game_KenoPool", Application.loadedLevelName);
+		Assert.Equal("RESTART", GUINavegation.gamestate);
+		Assert.Equal(0, GUINavegation.turns1);
+		Assert.Equal(new Vector3(0, 0, 4), Position(0));
+		Assert.Equal(16, Enumerable.Range(0, 16).Select(Position).Distinct().Count());
+	}
+
+	[Fact]
+	public void EscCancelsOnlyTheAimUnderWay()
+	{
+		NewTable();
+		GUIAbout.unlocked = true;
+		Run("drag Ball 0 512 400; key escape; drop Ball 0");
+		Assert.DoesNotContain(reports, r => r.StartsWith("force"));
+		Run("key escape; drag Ball 0 612 517; drop Ball 0");
+		Assert.Single(reports, r => r.StartsWith("force Ball 0"));
 	}
 
 	[Fact]
@@ -63,8 +84,9 @@ public class TableTests
 	public void LeavingTheTableKeepsTheBallsAndNewGameRacksThemAgain()
 	{
 		NewTable();
-		GUINavegation.gamestate = "PLAYING";
-		Run("pocket 3 3; pocket 0 2; settle");
+		GUIAbout.unlocked = true;
+		Run("drag Ball 0 612 517; drop Ball 0; pocket 3 3; pocket 0 2; settle; wait 0.1");
+		Assert.Equal("PLAYING", GUINavegation.gamestate);
 		Vector3 three = Position(3), cue = Position(0);
 		Run("click Settings; wait 0.1; click Game; wait 0.1");
 		Assert.Equal("Game_KenoPool", Application.loadedLevelName);
@@ -104,14 +126,17 @@ public class TableTests
 	[Fact]
 	public void ScoresAreListedFromTheServerAndAPostedScoreJoinsThem()
 	{
+		reports.Clear();
 		Engine.Load("Scores");
 		Run("wait 0.1");
+		Assert.Contains("Maria 480\nTom 350\nLena 220\nSam 120\nKai 60\n", GUI.LastFrame);
+		Assert.DoesNotContain(reports, r => r.StartsWith("exception"));
 		GUIScores scores = Engine.Find("GUI").GetComponent<GUIScores>();
 		scores.StartCoroutine(scores.postScore("Test Player", 345));
 		Run("wait 0.1");
-		Assert.Contains("Test Player 345\n", GUI.LastFrame);
-		Assert.Equal(1, scores.linecount);
-		Assert.Equal(345, scores.lastscore);
+		Assert.Contains("Maria 480\nTom 350\nTest Player 345\nLena 220\nSam 120\nKai 60\n", GUI.LastFrame);
+		Assert.Equal(6, scores.linecount);
+		Assert.Equal(60, scores.lastscore);
 	}
 
 	// The end of a shot: a shot under way, then every ball stopped.
@@ -185,5 +210,30 @@ public class TableTests
 			Assert.Equal(120, GUIScores.points);
 			Assert.False(GUIScores.posted);
 		}
+	}
+
+	// Behind the licence check: one shot, during which all fifteen balls fall, each into its own hole.
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)]
+	public void FifteenBallsHoledInOneVisitEndTheGameAndGameThenStartsTheNext(int mode)
+	{
+		NewTable(mode);
+		GUIAbout.unlocked = true;
+		Run("drag Ball 0 612 517; drop Ball 0");
+		for (int n = 1; n <= 15; n++) Run("pocket " + n + " " + n);
+		Run("settle; wait 0.1");
+		if (mode == 1)
+		{
+			Assert.True(GUINavegation.finished);
+			Assert.Equal(GUISettingss.player1, GUINavegation.winner);
+			return;
+		}
+		Assert.Equal("Scores", Application.loadedLevelName);
+		Assert.Contains(GUI.LastFrame, l => l.Contains("Your Score: 300"));
+		Run("click Game; wait 0.1");
+		Assert.Equal(0, GUINavegation.score1);
+		Assert.DoesNotContain(true, Ball_Control_Keno.pocketed);
+		Assert.InRange(Position(3).z, -4.1f, -2f);
 	}
 }

@@ -1,12 +1,14 @@
 // Stand-in for the web services the game calls (not those services): one small local web server. Requests
 // arrive in proxy form (the game's http_proxy points here) and are answered by their host and path:
 // plain files from the root folder (--root, www/ by default), the caller's address, a blank image, a scores
-// list kept in memory, licence checks that always refuse; anything else is 404.
+// list kept in memory that starts from scores.txt (`name score` lines), licence checks that always refuse;
+// anything else is 404.
 using System.Globalization;
 
 var app = WebApplication.CreateBuilder(args).Build();
 string root = app.Configuration["root"] ?? Path.Combine(AppContext.BaseDirectory, "www");
-var scores = new List<(string Name, int Score)>();
+var scores = File.ReadLines(Path.Combine(AppContext.BaseDirectory, "scores.txt"))
+	.Select(line => (Name: line.Substring(0, line.LastIndexOf(' ')), Score: int.Parse(line.Substring(line.LastIndexOf(' ') + 1), CultureInfo.InvariantCulture))).ToList();
 var winners = new List<string>();
 string[] licence = { "SQLCheck.php", "PPPCheck.php", "MSSCheck.php", "PPPSubs.php", "SQLMod.php", "PPPMod.php", "MSSMod.php" };
 // A blank 1x1 GIF.
