@@ -53,7 +53,7 @@ public class AdTextClicksor : MonoBehaviour
 	private string[] link;
 	private float[] bid;
 	private int qty = 0;
-	private string[] keywords;
+	private string[] keywords = new string[] { string.Empty };
 	private string keyword;
 	public GUIStyle titleStyle;
 	public GUIStyle bodyStyle;
@@ -122,7 +122,7 @@ public class AdTextClicksor : MonoBehaviour
 	public IEnumerator RetrieveAds()
 	{
 		keyword = keywords[UnityEngine.Random.Range(0, keywords.Length)];
-		WWW w = new WWW("http://xml.clicksor.com/newServing/getAdAPI.php?tok=YOUR_CLICKSOR_TOKEN&btype=T&nid=1&pid=YOUR_PUBLISHER_ID&sid=YOUR_SITE_ID&zone=&ip=" + myPubIP + "&keyword=" + keyword + "&ref=http://www.quabetix.example&ua=Unity&adu=0&size=3&spid=xxx&ttl=1");
+		WWW w = new WWW("http://xml.clicksor.com/newServing/getAdAPI.php?tok=YOUR_CLICKSOR_TOKEN&btype=T&nid=1&pid=YOUR_PUBLISHER_ID&sid=YOUR_SITE_ID&zone=&ip=" + myPubIP + "&keyword=" + WWW.EscapeURL(keyword) + "&ref=http://www.quabetix.example&ua=Unity&adu=0&size=3&spid=xxx&ttl=1");
 		yield return w;
 		if (w.error == (string)null)
 		{
@@ -131,7 +131,7 @@ public class AdTextClicksor : MonoBehaviour
 			higherbid = 0;
 			Hashtable xmlNode = (Hashtable)((IList)hashtable["XML"])[0];
 			IList results = (IList)xmlNode["RESULTS"];
-			if (results != null && ((IList)((Hashtable)results[0])["LISTING"]).Count > 0)
+			if (results != null && ((Hashtable)results[0])["LISTING"] != null && ((IList)((Hashtable)results[0])["LISTING"]).Count > 0)
 			{
 				IList listings = (IList)((Hashtable)results[0])["LISTING"];
 				qty = listings.Count;

@@ -13,7 +13,7 @@ public class AdTextLocalPages : MonoBehaviour {
   private String[] img;
   private int      qty;
 
-  private 	string[]    keywords;
+  private 	string[]    keywords = new string[] { string.Empty };
   private 	string 	    keyword;    
   public	GUIStyle 	titleStyle;
   public	GUIStyle 	bodyStyle;
@@ -131,7 +131,7 @@ public class AdTextLocalPages : MonoBehaviour {
     var bugTest = new WWW("http://clickforensics.localpages.com/xml.php?" +
                                              "affiliate=YOUR_AFFILIATE_ID" +
                                              "&subid=1234" +
-                                             "&Terms="+keyword+
+                                             "&Terms="+WWW.EscapeURL(keyword)+
                                              "&IP="+myPubIP+
                                              "&rpp=5"+
                                              "&ua=Safari");              

@@ -50,7 +50,7 @@ public class AdTextOneRiot:MonoBehaviour{
 	public IEnumerator LoadLogo(){
 		WWW www;
 		if(higherbid >= 0 && img != null && (string)img[higherbid] != null){
-			www = new WWW("http://www.gamestudio.example/AdSupport/GifToJpg.php?image="+img[higherbid]);
+			www = new WWW("http://www.gamestudio.example/AdSupport/GifToJpg.php?image="+WWW.EscapeURL(img[higherbid]));
 			yield return www;
 			if(www.error == null)
 				maintexture = www.texture;
@@ -90,10 +90,12 @@ public class AdTextOneRiot:MonoBehaviour{
 		for(;;){
 			for(i=0;i<qty;i++){
 				higherbid = i;
-				www = new WWW((string)track[higherbid]);
-				yield return www;
+				if((string)track[higherbid] != null){
+					www = new WWW((string)track[higherbid]);
+					yield return www;
+				}
 				if((string)img[higherbid] != null){
-					www = new WWW("http://www.gamestudio.example/AdSupport/GifToJpg.php?image="+(string)img[higherbid]);
+					www = new WWW("http://www.gamestudio.example/AdSupport/GifToJpg.php?image="+WWW.EscapeURL((string)img[higherbid]));
 					yield return www;
 					if(www.error == null)
 						sectexture = www.texture;
@@ -165,6 +167,7 @@ public class AdTextOneRiot:MonoBehaviour{
 	   			if(resultList != null && ((IList)FirstChild(resultList, "featured-result")).Count > 0){
 	   				IList results = (IList)FirstChild(resultList, "featured-result");
 	   				qty = results.Count;	    				
+					higherbid = 0;
 					title = new string[qty];
 					body = new string[qty];
 					link = new string[qty];

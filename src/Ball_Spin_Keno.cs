@@ -503,9 +503,9 @@ public class Ball_Spin_Keno : MonoBehaviour
 	{
 		yield return new WaitForSeconds(.3f);
 		shotcount++;
-		if (shotcount > maxshots - 1)
+		if (shotcount > maxshots)
 		{
-			shotcount = maxshots - 1;
+			shotcount = maxshots;
 		}
 	}
 	

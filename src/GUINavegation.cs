@@ -287,7 +287,8 @@ public class GUINavegation : MonoBehaviour
 	{
 		if ((Application.platform == RuntimePlatform.OSXDashboardPlayer || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXWebPlayer)) {
 			String text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("[[volm ", GUISettingss.volumeNT), "]]"), s);
-			Process.Start(new ProcessStartInfo("say", QuoteArgument(text)));
+			using (Process.Start(new ProcessStartInfo("say", QuoteArgument(text)))) {
+			}
 		}
 	}
 

@@ -253,7 +253,7 @@ public class PlayIntroSound : MonoBehaviour {
 		if (!object.Equals(publishedversion, gameversion) && object.Equals(publmayorversion, mayorversion) && Application.platform == RuntimePlatform.OSXPlayer){
 			updating=true;
 			upgprogress=0.0f;
-			WWW w10 = new WWW( "http://www.quabetix.com/KenoPool/downloads/Data.zip");
+			WWW w10 = new WWW( "https://www.quabetix.com/KenoPool/downloads/Data.zip");
 			
 			while(!w10.isDone)
 			{
@@ -263,7 +263,7 @@ public class PlayIntroSound : MonoBehaviour {
 			if (w10.error == null) System.IO.File.WriteAllBytes("KenoPool.app/Contents/Data.zip",w10.bytes);
 			else print ("Error");
 			
-			messageString = "Update Installed. Changes will not take \nplace until you next run the Game.";
+			if (w10.error == null) messageString = "Update Installed. Changes will not take \nplace until you next run the Game.";
 			updating=false;
 			
 			yield return new WaitForSeconds(2);
@@ -272,7 +272,7 @@ public class PlayIntroSound : MonoBehaviour {
 		if (!object.Equals(publishedversion, gameversion) && object.Equals(publmayorversion, mayorversion) && Application.platform == RuntimePlatform.WindowsPlayer){
 			updating=true;
 			upgprogress=0.0f;
-			WWW w11 = new WWW( "http://www.quabetix.com/KenoPool/downloads/WData.zip");
+			WWW w11 = new WWW( "https://www.quabetix.com/KenoPool/downloads/WData.zip");
 			
 			while(!w11.isDone)
 			{
@@ -287,7 +287,7 @@ public class PlayIntroSound : MonoBehaviour {
 				System.IO.File.WriteAllBytes(fp,w11.bytes);
 			} else print ("Error");
 			
-			messageString = "Update Installed. Changes will not take \nplace until you next run the Game.";
+			if (w11.error == null) messageString = "Update Installed. Changes will not take \nplace until you next run the Game.";
 			updating=false;
 			
 			yield return new WaitForSeconds(2);
@@ -384,9 +384,11 @@ public class Shell : MonoBehaviour
     public static string shell(string filename, string arguments)
     {
     	System.Diagnostics.Process xshell = shellp(filename, arguments);
+   	    xshell.BeginErrorReadLine();
    	    string returnValue = xshell.StandardOutput.ReadToEnd();
    	    
    	    xshell.WaitForExit();
+   	    xshell.Dispose();
         return returnValue;
     }
 }

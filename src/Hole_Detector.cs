@@ -90,7 +90,7 @@ public class Hole_Detector : UnityEngine.MonoBehaviour
 					audio.clip = holed;
 					audio.volume = GUISettingss.volumeFX;
 					audio.Play();
-					word = (string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetSlice(phrases, string.Empty, new object[]{UnityScript.Lang.UnityBuiltins.parseInt(UnityEngine.Mathf.Round((float) UnityEngine.Random.Range(1, 16)))}), typeof(string));
+					word = (string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetSlice(phrases, string.Empty, new object[]{UnityScript.Lang.UnityBuiltins.parseInt(UnityEngine.Mathf.Round((float) UnityEngine.Random.Range(0, 16)))}), typeof(string));
 					SpeakString(word);
 					empty = false;
 				}

@@ -98,7 +98,16 @@ public static class Host
 
 public class WebFixture : IDisposable
 {
-	public readonly Web Web = new Web(null);
+	public readonly Web Web;
+
+	public WebFixture() : this(null)
+	{
+	}
+
+	protected WebFixture(string root)
+	{
+		Web = new Web(root);
+	}
 
 	public void Dispose()
 	{
@@ -106,12 +115,14 @@ public class WebFixture : IDisposable
 	}
 }
 
-// The in-process table: the host's levels and commands, with the web stand-in behind the proxy setting.
+// The in-process table: the host's levels and commands, with the web stand-in behind the proxy setting,
+// on a root folder of its own that the tests may change.
 public sealed class TableFixture : WebFixture
 {
 	public static readonly List<string> Reports = new List<string>();
+	public static readonly string Root = Web.Root();
 
-	public TableFixture()
+	public TableFixture() : base(Root)
 	{
 		Environment.SetEnvironmentVariable("http_proxy", Web.Proxy);
 		Engine.Reporter = Reports.Add;

@@ -11,13 +11,19 @@ public class PlatformTests : IClassFixture<WebFixture>
 		web = fixture.Web;
 	}
 
-	[Fact]
-	public void TheUpdateIsDownloadedAndUnpackedOnQuit()
+	// Without its archive on the server the update is not said to be installed.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void TheUpdateIsDownloadedAndUnpackedOnQuit(bool published)
 	{
 		string root = Web.Root(("www.quabetix.com/KenoPool/downloads/version.txt", "3.0.1.0"));
-		using (ZipArchive zip = ZipFile.Open(Path.Combine(root, "www.quabetix.com/KenoPool/downloads/Data.zip"), ZipArchiveMode.Create))
+		if (published)
 		{
-			using (StreamWriter entry = new StreamWriter(zip.CreateEntry("newdata.txt").Open())) entry.Write("new data");
+			using (ZipArchive zip = ZipFile.Open(Path.Combine(root, "www.quabetix.com/KenoPool/downloads/Data.zip"), ZipArchiveMode.Create))
+			{
+				using (StreamWriter entry = new StreamWriter(zip.CreateEntry("newdata.txt").Open())) entry.Write("new data");
+			}
 		}
 		string folder = Directory.CreateTempSubdirectory("game").FullName;
 		string contents = Path.Combine(folder, "KenoPool.app/Contents");
@@ -25,9 +31,9 @@ public class PlatformTests : IClassFixture<WebFixture>
 		using (Web update = new Web(root))
 		{
 			string output = Host.Run(update, "wait 2; screen; wait 5", folder, "OSXPlayer");
-			Assert.Contains("Update Installed.", output);
+			Assert.Equal(published, output.Contains("Update Installed."));
 		}
-		Assert.Equal("new data", File.ReadAllText(Path.Combine(contents, "newdata.txt")));
+		Assert.Equal(published, File.Exists(Path.Combine(contents, "newdata.txt")));
 		Assert.False(File.Exists(Path.Combine(contents, "Data.zip")));
 	}
 

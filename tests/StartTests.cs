@@ -92,21 +92,27 @@ public class StartTests : IClassFixture<WebFixture>
 		}
 	}
 
+	// A file given no text is taken away: the keyword list that fails to download.
 	[Theory]
 	[InlineData("Clicksor", null, null, "Pool_Tables", "http://ads.example/tables")]
+	[InlineData("Clicksor", "www.quabetix.example/AdSupport/KeywordsCS.txt", null, "Pool_Tables", "http://ads.example/tables")]
 	[InlineData("LocalPages", null, null, "www.hall.example", "http://ads.example/hall")]
+	[InlineData("LocalPages", "www.publisher.example/AdSupport/KeywordsLP.txt", null, "www.hall.example", "http://ads.example/hall")]
 	[InlineData("OneRiot", null, null, "www.keno.example", "http://ads.example/keno")]
 	[InlineData("OneRiot", "www.gamestudio.example/KenoPool/OneRiot.php", "<search-results></search-results>", "www.gamestudio.example", "http://www.gamestudio.example/Games/")]
-	public void TheProviderShowsItsFeedAndAPressOpensTheLink(string provider, string feed, string text, string banner, string link)
+	public void TheProviderShowsItsFeedAndAPressOpensTheLink(string provider, string file, string text, string banner, string link)
 	{
 		var files = new List<(string, string)> { ("www.quabetix.example/KenoPool/Provider.txt", provider) };
-		if (feed != null) files.Add((feed, text));
-		using (Web ads = new Web(Web.Root(files.ToArray())))
+		if (text != null) files.Add((file, text));
+		string root = Web.Root(files.ToArray());
+		if (file != null && text == null) File.Delete(Path.Combine(root, file));
+		using (Web ads = new Web(root))
 		{
-			string output = Host.Run(ads, "wait 7; screen; click " + banner);
+			string output = Host.Run(ads, "wait 8; screen; click " + banner);
 			Assert.Contains("[" + banner + "]", output);
 			Assert.Contains("open " + link, output);
-			if (feed != null) Assert.Contains("Play More Games", output);
+			if (text != null) Assert.Contains("Play More Games\n  Visit Gamestudio's website and select from our catalog.\n  [www.gamestudio.example]\n  Play More Games", output);
+			Assert.DoesNotContain("exception in", output);
 		}
 	}
 }

@@ -139,6 +139,23 @@ public class TableTests
 		Assert.Equal(60, scores.lastscore);
 	}
 
+	[Fact]
+	public void TheAdBannerOverTheTableKeepsDrawingWhenARefreshBringsFewerAds()
+	{
+		string feed = Path.Combine(TableFixture.Root, "www.gamestudio.example/KenoPool/OneRiot.php");
+		string one = File.ReadAllText(feed);
+		int start = one.IndexOf("<featured-result>"), end = one.IndexOf("</featured-result-list>");
+		File.WriteAllText(feed, one.Insert(end, one.Substring(start, end - start)));
+		NewTable();
+		GameObject ad = new GameObject("OneRiot");
+		ad.AddComponent<AdTextOneRiot>().backAd = new Texture2D();
+		Run("wait 10");
+		File.WriteAllText(feed, one);
+		Run("wait 60");
+		UnityEngine.Object.Destroy(ad);
+		Assert.DoesNotContain(reports, r => r.StartsWith("exception"));
+	}
+
 	// The end of a shot: a shot under way, then every ball stopped.
 	private static void EndShot(bool holed)
 	{

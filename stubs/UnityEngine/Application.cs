@@ -99,7 +99,8 @@ namespace UnityEngine
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 	}
 
-	// Real HTTP, done before the coroutine goes on; it honours the standard http_proxy setting.
+	// Real HTTP, done before the coroutine goes on; it honours the standard http_proxy setting. The web stand-in
+	// behind that setting speaks plain HTTP, so an https address reaches it as an http one (no TLS here).
 	public class WWW
 	{
 		private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
@@ -110,6 +111,8 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
+			if (url == null) throw new ArgumentNullException("url");
+			if (url.StartsWith("https://") && Environment.GetEnvironmentVariable("http_proxy") != null) url = "http://" + url.Substring(8);
 			try
 			{
 				HttpRequestMessage request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
