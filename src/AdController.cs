@@ -93,27 +93,23 @@ public class AdTextClicksor : MonoBehaviour
 	{
 		if (!GUIAbout.unlocked && GUIAbout.koins < 1)
 		{
-			if (qty > 0 && Camera.main.pixelRect.height == (float)Screen.height)
+			if (qty > 0 && Camera.main.pixelRect.height == Screen.height)
 			{
-				int adHeight = 60;
 				Rect topRect = Camera.main.pixelRect;
-				topRect.yMin = (float)adHeight;
+				topRect.yMin = 60;
 				Camera.main.pixelRect = topRect;
-				int screenHeight = Screen.height;
 				Rect bottomRect = Camera.main.pixelRect;
-				bottomRect.yMax = (float)screenHeight;
+				bottomRect.yMax = Screen.height;
 				Camera.main.pixelRect = bottomRect;
 			}
 		}
 		else
 		{
-			int fullTop = 0;
 			Rect topRect = Camera.main.pixelRect;
-			topRect.yMin = (float)fullTop;
+			topRect.yMin = 0;
 			Camera.main.pixelRect = topRect;
-			int screenHeight = Screen.height;
 			Rect bottomRect = Camera.main.pixelRect;
-			bottomRect.yMax = (float)screenHeight;
+			bottomRect.yMax = Screen.height;
 			Camera.main.pixelRect = bottomRect;
 			UnityEngine.Object.Destroy(gameObject);
 		}
@@ -124,7 +120,7 @@ public class AdTextClicksor : MonoBehaviour
 		keyword = keywords[UnityEngine.Random.Range(0, keywords.Length)];
 		WWW w = new WWW("http://xml.clicksor.com/newServing/getAdAPI.php?tok=YOUR_CLICKSOR_TOKEN&btype=T&nid=1&pid=YOUR_PUBLISHER_ID&sid=YOUR_SITE_ID&zone=&ip=" + myPubIP + "&keyword=" + WWW.EscapeURL(keyword) + "&ref=http://www.quabetix.example&ua=Unity&adu=0&size=3&spid=xxx&ttl=1");
 		yield return w;
-		if (w.error == (string)null)
+		if (w.error == null)
 		{
 			XMLParser xmlParser = new XMLParser();
 			Hashtable hashtable = xmlParser.Parse(w.data);

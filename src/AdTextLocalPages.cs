@@ -41,18 +41,16 @@ public class AdTextLocalPages : MonoBehaviour {
   
   IEnumerator Start() {
     // Ask information to server QuabeTix and reading its text file mapping the game locations key words
-    var testIP   = new WWW("http://www.publisher.example/AdSupport/MyIP.php");
-    yield return testIP;
-    if (testIP.error == null) {
-      myPubIP    = testIP.data;
+    var ipWww   = new WWW("http://www.publisher.example/AdSupport/MyIP.php");
+    yield return ipWww;
+    if (ipWww.error == null) {
+      myPubIP    = ipWww.data;
       myPubIP    = myPubIP.Replace(" ","");
     }
-    var pswTest  = new WWW("http://www.publisher.example/AdSupport/KeywordsLP.txt");
-    yield return pswTest;
-    if (pswTest.error == null) {
-      string[] splitter = pswTest.data.Split("\n"[0]); 
-      keywords      = new string[splitter.Length];
-      keywords      = pswTest.data.Split("\n"[0]); 
+    var keywordsWww  = new WWW("http://www.publisher.example/AdSupport/KeywordsLP.txt");
+    yield return keywordsWww;
+    if (keywordsWww.error == null) {
+      keywords      = keywordsWww.data.Split('\n');
     }
     StartCoroutine (AdsScrollerLoop());
   }
@@ -128,17 +126,17 @@ public class AdTextLocalPages : MonoBehaviour {
 	  // CHoose a random key word to find ad file.
 	  keyword = keywords[UnityEngine.Random.Range(0, keywords.Length)]; 
     // Ask the ad feed for listings matching the key word
-    var bugTest = new WWW("http://clickforensics.localpages.com/xml.php?" +
+    var adsWww = new WWW("http://clickforensics.localpages.com/xml.php?" +
                                              "affiliate=YOUR_AFFILIATE_ID" +
                                              "&subid=1234" +
                                              "&Terms="+WWW.EscapeURL(keyword)+
                                              "&IP="+myPubIP+
                                              "&rpp=5"+
                                              "&ua=Safari");              
-    yield return bugTest;
-    if (bugTest.error == null) {
+    yield return adsWww;
+    if (adsWww.error == null) {
       var xmlparser = new XMLParser(); 
-      var node = xmlparser.Parse(bugTest.data); 
+      var node = xmlparser.Parse(adsWww.data); 
       var results  = XmlPath(node["dsxout"], 0, "results");
       object listing = null;
       int listings = 0;

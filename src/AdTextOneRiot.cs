@@ -49,7 +49,7 @@ public class AdTextOneRiot:MonoBehaviour{
 	
 	public IEnumerator LoadLogo(){
 		WWW www;
-		if(higherbid >= 0 && img != null && (string)img[higherbid] != null){
+		if(higherbid >= 0 && img != null && img[higherbid] != null){
 			www = new WWW("http://www.gamestudio.example/AdSupport/GifToJpg.php?image="+WWW.EscapeURL(img[higherbid]));
 			yield return www;
 			if(www.error == null)
@@ -90,12 +90,12 @@ public class AdTextOneRiot:MonoBehaviour{
 		for(;;){
 			for(i=0;i<qty;i++){
 				higherbid = i;
-				if((string)track[higherbid] != null){
-					www = new WWW((string)track[higherbid]);
+				if(track[higherbid] != null){
+					www = new WWW(track[higherbid]);
 					yield return www;
 				}
-				if((string)img[higherbid] != null){
-					www = new WWW("http://www.gamestudio.example/AdSupport/GifToJpg.php?image="+WWW.EscapeURL((string)img[higherbid]));
+				if(img[higherbid] != null){
+					www = new WWW("http://www.gamestudio.example/AdSupport/GifToJpg.php?image="+WWW.EscapeURL(img[higherbid]));
 					yield return www;
 					if(www.error == null)
 						sectexture = www.texture;
@@ -130,7 +130,7 @@ public class AdTextOneRiot:MonoBehaviour{
 			//Start of Main
 			GUI.Label(new Rect(90 + scroll,Screen.height - 56,Screen.width-200,20),maintitle,boldStyle);
 			GUI.Label(new Rect(90 + scroll,Screen.height - 38,Screen.width-180,32),mainbody,bodyStyle);
-			if (GUI.Button(new Rect(Screen.width/2 + scroll,Screen.height - 54,Screen.width/2-20,20),mainurl,titleStyle) && (string)mainlink != null){
+			if (GUI.Button(new Rect(Screen.width/2 + scroll,Screen.height - 54,Screen.width/2-20,20),mainurl,titleStyle) && mainlink != null){
 				Application.OpenURL(mainlink);
 			}
 			if(maintexture){
