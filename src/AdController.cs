@@ -39,10 +39,6 @@ public class AdController : MonoBehaviour
 		}
 		yield break;
 	}
-
-	public void Main()
-	{
-	}
 }
 
 [System.Serializable]
@@ -207,9 +203,5 @@ public class AdTextClicksor : MonoBehaviour
 			StartCoroutine(ActivateScroll());
 			yield return new WaitForSeconds(10f);
 		}
-	}
-
-	public void Main()
-	{
 	}
 }

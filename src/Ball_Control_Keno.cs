@@ -211,8 +211,4 @@ public class Ball_Control_Keno : MonoBehaviour
 			Application.LoadLevel("Scores");
 		}
 	}
-	
-	public void Main()
-	{
-	}
 }

@@ -508,8 +508,4 @@ public class Ball_Spin_Keno : MonoBehaviour
 			shotcount = maxshots;
 		}
 	}
-	
-	public void Main()
-	{
-	}
 }

@@ -65,5 +65,4 @@ public class Camera_Control_Keno : MonoBehaviour
         }
         camera.orthographicSize = sz + zoomcorr;
     }
-    public void Main() { }
 }
