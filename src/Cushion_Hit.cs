@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
-using Boo.Lang;
 
 [Serializable]
 public class Cushion_Hit : MonoBehaviour
@@ -11,14 +8,8 @@ public class Cushion_Hit : MonoBehaviour
 
     public void LateUpdate()
     {
-        float value = Cushion_Hit.spinspeed;
-        object target = RuntimeServices.GetProperty(((Component)(gameObject.collider)), "material");
-        RuntimeServices.SetProperty(target, "staticFriction", value);
-        UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(((Component)(gameObject.collider)), "material", target) });
-        float value2 = Cushion_Hit.spinspeed;
-        object target2 = RuntimeServices.GetProperty(((Component)(gameObject.collider)), "material");
-        RuntimeServices.SetProperty(target2, "dynamicFriction", value2);
-        UnityRuntimeServices.PropagateValueTypeChanges(new UnityRuntimeServices.ValueTypeChange[] { new UnityRuntimeServices.MemberValueTypeChange(((Component)(gameObject.collider)), "material", target2) });
+        gameObject.collider.material.staticFriction = spinspeed;
+        gameObject.collider.material.dynamicFriction = spinspeed;
     }
 
     public void OnCollisionEnter(Collision collision)
@@ -30,5 +21,4 @@ public class Cushion_Hit : MonoBehaviour
             audio.Play();
         }
     }
-    public void Main() { }
 }

@@ -20,38 +20,9 @@ namespace UnityScript.Lang
 
 	public static class UnityRuntimeServices
 	{
-		public abstract class ValueTypeChange
-		{
-			public abstract void Propagate();
-		}
-
-		// Writes a changed value-type member back into the object that holds it.
-		public class MemberValueTypeChange : ValueTypeChange
-		{
-			private readonly object target, value;
-			private readonly string member;
-
-			public MemberValueTypeChange(object target, string member, object value)
-			{
-				this.target = target;
-				this.member = member;
-				this.value = value;
-			}
-
-			public override void Propagate()
-			{
-				if (value is ValueType) RuntimeServices.SetProperty(target, member, value);
-			}
-		}
-
 		public static object Invoke(object target, string name, object[] args, Type scriptBaseType)
 		{
 			return RuntimeServices.Invoke(target, name, args);
-		}
-
-		public static void PropagateValueTypeChanges(ValueTypeChange[] changes)
-		{
-			foreach (ValueTypeChange change in changes) change.Propagate();
 		}
 
 		[ModuleInitializer]
