@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class Ball_Spin_Keno : MonoBehaviour
@@ -61,25 +60,23 @@ public class Ball_Spin_Keno : MonoBehaviour
 		Vector3 x = Ball8.transform.position;
 		Ball8.transform.position = Ball5.transform.position;
 		Ball5.transform.position = x;
-		object index = null;
-		object index2 = null;
-		index = new int[16];
-		index2 = new Vector3[16];
-		RuntimeServices.SetSlice(index, "", new object[]{8, 8});
+		int[] index = new int[16];
+		Vector3[] positions = new Vector3[16];
+		index[8] = 8;
 		for (int i = 1; i <= 15; i++)
 		{
 			if (i == 8)
 			{
 				i++;
 			}
-			RuntimeServices.SetSlice(index, "", new object[]{i, UnityEngine.Random.Range(1, 16)});
+			index[i] = UnityEngine.Random.Range(1, 16);
 			{
 				bool duplicate = true;
 				while (duplicate)
 				{
 					duplicate = false;
-					RuntimeServices.SetSlice(index, "", new object[]{i, UnityEngine.Random.Range(1, 16)});
-					if (RuntimeServices.EqualityOperator(RuntimeServices.GetSlice(index, "", new object[]{i}), 8))
+					index[i] = UnityEngine.Random.Range(1, 16);
+					if (index[i] == 8)
 					{
 						duplicate = true;
 					}
@@ -87,7 +84,7 @@ public class Ball_Spin_Keno : MonoBehaviour
 					{
 						for (int j = 1; j <= i - 1; j++)
 						{
-							if (RuntimeServices.EqualityOperator(RuntimeServices.GetSlice(index, "", new object[]{i}), RuntimeServices.GetSlice(index, "", new object[]{j})) && !(i == j))
+							if (index[i] == index[j] && !(i == j))
 							{
 								duplicate = true;
 							}
@@ -96,49 +93,49 @@ public class Ball_Spin_Keno : MonoBehaviour
 				}
 			}
 		}
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{1}), Ball1.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{2}), Ball2.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{3}), Ball3.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{4}), Ball4.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{5}), Ball5.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{6}), Ball6.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{7}), Ball7.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{8}), Ball8.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{9}), Ball9.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{10}), Ball10.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{11}), Ball11.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{12}), Ball12.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{13}), Ball13.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{14}), Ball14.transform.position});
-		RuntimeServices.SetSlice(index2, "", new object[]{RuntimeServices.GetSlice(index, "", new object[]{15}), Ball15.transform.position});
-		Ball1.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{1});
-		Ball2.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{2});
-		Ball3.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{3});
-		Ball4.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{4});
-		Ball5.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{5});
-		Ball6.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{6});
-		Ball7.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{7});
-		Ball8.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{8});
-		Ball9.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{9});
-		Ball10.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{10});
-		Ball11.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{11});
-		Ball12.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{12});
-		Ball13.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{13});
-		Ball14.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{14});
-		Ball15.transform.position = (Vector3) RuntimeServices.GetSlice(index2, "", new object[]{15});
+		positions[index[1]] = Ball1.transform.position;
+		positions[index[2]] = Ball2.transform.position;
+		positions[index[3]] = Ball3.transform.position;
+		positions[index[4]] = Ball4.transform.position;
+		positions[index[5]] = Ball5.transform.position;
+		positions[index[6]] = Ball6.transform.position;
+		positions[index[7]] = Ball7.transform.position;
+		positions[index[8]] = Ball8.transform.position;
+		positions[index[9]] = Ball9.transform.position;
+		positions[index[10]] = Ball10.transform.position;
+		positions[index[11]] = Ball11.transform.position;
+		positions[index[12]] = Ball12.transform.position;
+		positions[index[13]] = Ball13.transform.position;
+		positions[index[14]] = Ball14.transform.position;
+		positions[index[15]] = Ball15.transform.position;
+		Ball1.transform.position = positions[1];
+		Ball2.transform.position = positions[2];
+		Ball3.transform.position = positions[3];
+		Ball4.transform.position = positions[4];
+		Ball5.transform.position = positions[5];
+		Ball6.transform.position = positions[6];
+		Ball7.transform.position = positions[7];
+		Ball8.transform.position = positions[8];
+		Ball9.transform.position = positions[9];
+		Ball10.transform.position = positions[10];
+		Ball11.transform.position = positions[11];
+		Ball12.transform.position = positions[12];
+		Ball13.transform.position = positions[13];
+		Ball14.transform.position = positions[14];
+		Ball15.transform.position = positions[15];
 	}
 	
 	public void OnMouseDrag()
 	{
-		float angleY = Input.mousePosition.x - (Screen.width * spinballposition.x);
+		float distX = Input.mousePosition.x - (Screen.width * spinballposition.x);
 		float distY = Input.mousePosition.y - (Screen.height * spinballposition.y);
-		if (angleY > 60)
+		if (distX > 60)
 		{
-			angleY = 60;
+			distX = 60;
 		}
-		if (angleY < -60)
+		if (distX < -60)
 		{
-			angleY = - 60;
+			distX = - 60;
 		}
 		if (distY > 60)
 		{
@@ -148,13 +145,11 @@ public class Ball_Spin_Keno : MonoBehaviour
 		{
 			distY = - 60;
 		}
-		float angleY2 = angleY*- 1;
 		Vector3 spinAngles = transform.eulerAngles;
-		spinAngles.z = angleY2;
+		spinAngles.z = distX*- 1;
 		transform.eulerAngles = spinAngles;
-		float distY2 = distY;
 		Vector3 tiltAngles = transform.eulerAngles;
-		tiltAngles.x = distY2;
+		tiltAngles.x = distY;
 		transform.eulerAngles = tiltAngles;
 	}
 	
@@ -195,77 +190,69 @@ public class Ball_Spin_Keno : MonoBehaviour
 		AllStopped();
 		if (Input.GetAxis("Vertical") < .1f*- 1)
 		{
-			float tmpAngleZ = transform.eulerAngles.x;
-			if (tmpAngleZ > 180)
+			float tmpAngle = transform.eulerAngles.x;
+			if (tmpAngle > 180)
 			{
-				tmpAngleZ -= 360;
+				tmpAngle -= 360;
 			}
-			float newAngleZ = tmpAngleZ - 1;
 			Vector3 angles = transform.eulerAngles;
-			angles.x = newAngleZ;
+			angles.x = tmpAngle - 1;
 			transform.eulerAngles = angles;
-			if (tmpAngleZ - 1 < - 60)
+			if (tmpAngle - 1 < - 60)
 			{
-				int newAngle = - 60;
 				Vector3 limitAngles = transform.eulerAngles;
-				limitAngles.x = newAngle;
+				limitAngles.x = - 60;
 				transform.eulerAngles = limitAngles;
 			}
 		}
 		if (Input.GetAxis("Vertical") > .1f)
 		{
-			float tmpAngleZ = transform.eulerAngles.x;
-			if (tmpAngleZ > 180)
+			float tmpAngle = transform.eulerAngles.x;
+			if (tmpAngle > 180)
 			{
-				tmpAngleZ -= 360;
+				tmpAngle -= 360;
 			}
-			float newAngleZ = tmpAngleZ + 1;
 			Vector3 angles = transform.eulerAngles;
-			angles.x = newAngleZ;
+			angles.x = tmpAngle + 1;
 			transform.eulerAngles = angles;
-			if (tmpAngleZ + 1 > 60)
+			if (tmpAngle + 1 > 60)
 			{
-				int newAngle = 60;
 				Vector3 limitAngles = transform.eulerAngles;
-				limitAngles.x = newAngle;
+				limitAngles.x = 60;
 				transform.eulerAngles = limitAngles;
 			}
 		}
 		if (Input.GetAxis("Horizontal") > .1f)
 		{
-			float tmpAngleZ = transform.eulerAngles.z;
-			if (tmpAngleZ > 180)
+			float tmpAngle = transform.eulerAngles.z;
+			if (tmpAngle > 180)
 			{
-				tmpAngleZ -= 360;
+				tmpAngle -= 360;
 			}
-			float newAngleZ = tmpAngleZ - 1;
 			Vector3 angles = transform.eulerAngles;
-			angles.z = newAngleZ;
+			angles.z = tmpAngle - 1;
 			transform.eulerAngles = angles;
-			if (tmpAngleZ - 1 < - 60)
+			if (tmpAngle - 1 < - 60)
 			{
-				int newAngle = - 60;
 				Vector3 limitAngles = transform.eulerAngles;
-				limitAngles.z = newAngle;
+				limitAngles.z = - 60;
 				transform.eulerAngles = limitAngles;
 			}
 		}
 		if (Input.GetAxis("Horizontal") < .1f*- 1)
 		{
-			float tmpAngleZ = transform.eulerAngles.z;
-			if (tmpAngleZ > 180)
+			float tmpAngle = transform.eulerAngles.z;
+			if (tmpAngle > 180)
 			{
-				tmpAngleZ -= 360;
+				tmpAngle -= 360;
 			}
-			float newAngleZ = tmpAngleZ + 1;
 			Vector3 angles = transform.eulerAngles;
-			angles.z = newAngleZ;
+			angles.z = tmpAngle + 1;
 			transform.eulerAngles = angles;
-			if (tmpAngleZ + 1 > 60)
+			if (tmpAngle + 1 > 60)
 			{
-				int newAngle = 60;
 				Vector3 limitAngles = transform.eulerAngles;
-				limitAngles.z = newAngle;
+				limitAngles.z = 60;
 				transform.eulerAngles = limitAngles;
 			}
 		}
