@@ -18,7 +18,7 @@ public class Hole_Detector : UnityEngine.MonoBehaviour
 	
 	public virtual void OnTriggerEnter(UnityEngine.Collider other)
 	{
-		if ((bool) other.attachedRigidbody)
+		if (other.attachedRigidbody)
 		{
 			spitball = false;
 		}
@@ -26,25 +26,24 @@ public class Hole_Detector : UnityEngine.MonoBehaviour
 	
 	public virtual void OnTriggerStay(UnityEngine.Collider other)
 	{
-		if ((bool) other.attachedRigidbody)
+		if (other.attachedRigidbody)
 		{
 			if (spitball)
 			{
-				other.attachedRigidbody.AddForce((float) UnityEngine.Random.Range(0, 300), (float) 300, (float) UnityEngine.Random.Range(-500, 500));
+				other.attachedRigidbody.AddForce(UnityEngine.Random.Range(0, 300), 300, UnityEngine.Random.Range(-500, 500));
 			}
 			else if (other.rigidbody.velocity.magnitude < 0.1f)
 			{
-				other.attachedRigidbody.AddForce((float) 0, -1000f, (float) 0);
+				other.attachedRigidbody.AddForce(0, -1000f, 0);
 			}
 			else
 			{
-				other.attachedRigidbody.AddForce((float) 0, -100f, (float) 0);
+				other.attachedRigidbody.AddForce(0, -100f, 0);
 			}
 		}
-		string number_detected = default(string);
 		if (other.rigidbody.velocity.magnitude < 0.1f && !spitball)
 		{
-			number_detected = other.name.Substring(5);
+			string number_detected = other.name.Substring(5);
 			if (number_detected == "0")
 			{
 				spitball = true;
@@ -55,10 +54,8 @@ public class Hole_Detector : UnityEngine.MonoBehaviour
 			}
 			else if (empty)
 			{
-				bool[] pocketed = Ball_Control_Keno.pocketed;
-				if (!pocketed[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex((System.Array)pocketed, UnityScript.Lang.UnityBuiltins.parseInt(number_detected))])
+				if (!Ball_Control_Keno.pocketed[UnityScript.Lang.UnityBuiltins.parseInt(number_detected)])
 				{
-					string word = default(string);
 					if (mynumber == "Keno")
 					{
 						if (number_detected == "8")
@@ -82,15 +79,13 @@ public class Hole_Detector : UnityEngine.MonoBehaviour
 					{
 						ChangeScore(5);
 					}
-					bool[] bool_pocketed = default(bool[]);
-					bool_pocketed = Ball_Control_Keno.pocketed;
-					bool_pocketed[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex((System.Array)bool_pocketed, UnityScript.Lang.UnityBuiltins.parseInt(number_detected))] = true;
+					Ball_Control_Keno.pocketed[UnityScript.Lang.UnityBuiltins.parseInt(number_detected)] = true;
 					Ball_Spin_Keno.penalty = 1;
 					Ball_Spin_Keno.ballpocketed = true;
 					audio.clip = holed;
 					audio.volume = GUISettingss.volumeFX;
 					audio.Play();
-					word = (string) Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetSlice(phrases, string.Empty, new object[]{UnityScript.Lang.UnityBuiltins.parseInt(UnityEngine.Mathf.Round((float) UnityEngine.Random.Range(0, 16)))}), typeof(string));
+					string word = ((string[]) phrases)[UnityEngine.Random.Range(0, 16)];
 					SpeakString(word);
 					empty = false;
 				}

@@ -14,7 +14,6 @@ namespace UnityScript.Lang
 	public static class UnityBuiltins
 	{
 		public static int parseInt(string value) { return int.Parse(value, CultureInfo.InvariantCulture); }
-		public static int parseInt(float value) { return (int)value; }
 		public static float parseFloat(string value) { return float.Parse(value, CultureInfo.InvariantCulture); }
 	}
 
