@@ -138,9 +138,9 @@ public class GUINavegation : MonoBehaviour
 
 	public System.Collections.IEnumerator LoadNonGameLevel(String LevelName)
 	{
-		if ((Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gamebutton, "New Game"))) {
+		if (Equals(gamebutton, "New Game")) {
 			savepositions = true;
-			while (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", savingcount, 22))) {
+			while ((Int32)savingcount < savedposition.Length) {
 				yield return null;
 			}
 			savepositions = false;
@@ -157,9 +157,9 @@ public class GUINavegation : MonoBehaviour
 		if (((Application.loadedLevelName == "Game_KenoPool") && Ball_Spin_Keno.allstopped || ((((Application.loadedLevelName == "Settings") || (Application.loadedLevelName == "Scores")) || (Application.loadedLevelName == "Instructions")) || (Application.loadedLevelName == "About")))) {
 			GUI.skin = skinleft;
 			
-			if ((Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.Invoke(typeof(GUI), "Button", new object[]{new Rect((Int32)(Screen.width / 2 - 200), 0, 80, 30), gamebutton})))) {
-				if ((Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gamebutton, "New Game") || (gamestate == "RESTART"))) {
-					SpeakString(RuntimeServices.op_Addition("Your turn ", GUISettingss.player1));
+			if (GUI.Button(new Rect((Int32)(Screen.width / 2 - 200), 0, 80, 30), (String)gamebutton)) {
+				if (Equals(gamebutton, "New Game") || gamestate == "RESTART") {
+					SpeakString("Your turn " + GUISettingss.player1);
 					whitereset = true;
 					currentplayer = 1;
 					score1 = 0;
@@ -211,7 +211,7 @@ public class GUINavegation : MonoBehaviour
 
 		GUI.skin = skinalone;
 
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(gamebutton, "New Game")) {
+		if (Equals(gamebutton, "New Game")) {
 			if (currentplayer == 1) {
 				colorname1 = Color.white;
 				colorname2 = Color.gray;
@@ -226,28 +226,28 @@ public class GUINavegation : MonoBehaviour
 			} else {
 		        	GUI.Label(new Rect((Int32)(Screen.width / 2 - 215), Screen.height - 60, 300, 20), "Shots                                    Score", TitleStyle);
 			}
-	        	GUI.Label(new Rect((Int32)(Screen.width / 2 - 220), Screen.height - 45, 40, 40), RuntimeServices.op_Addition(turns1, ""), ScoreWhite);
+	        	GUI.Label(new Rect((Int32)(Screen.width / 2 - 220), Screen.height - 45, 40, 40), turns1 + "", ScoreWhite);
 	        	
 			if (GUISettingss.selectionMode == 1) {
-				GUI.Label(new Rect((Int32)(Screen.width / 2 - 150), Screen.height - 45, 40, 40), RuntimeServices.op_Addition(rounds1, ""), ScoreWhite);
+				GUI.Label(new Rect((Int32)(Screen.width / 2 - 150), Screen.height - 45, 40, 40), rounds1 + "", ScoreWhite);
 			}
-	        	GUI.Label(new Rect((Int32)(Screen.width / 2 - 80), Screen.height - 45, 40, 40), RuntimeServices.op_Addition(score1, ""), ScoreWhite);
+	        	GUI.Label(new Rect((Int32)(Screen.width / 2 - 80), Screen.height - 45, 40, 40), score1 + "", ScoreWhite);
 
 			if (GUISettingss.selectionMode == 1) {
 				GUI.Label(new Rect((Int32)(Screen.width / 2 + 85), 30, 120, 20), GUISettingss.player2, NameStyle2);
 				GUI.Label(new Rect((Int32)(Screen.width / 2 + 45), Screen.height - 60, 300, 20), "Score           Rounds           Turns", TitleStyle);
-				GUI.Label(new Rect((Int32)(Screen.width / 2 + 40), Screen.height - 45, 40, 40), RuntimeServices.op_Addition(score2, ""), ScoreWhite);
-		        	GUI.Label(new Rect((Int32)(Screen.width / 2 + 110), Screen.height - 45, 40, 40), RuntimeServices.op_Addition(rounds2, ""), ScoreWhite);
-		        	GUI.Label(new Rect((Int32)(Screen.width / 2 + 180), Screen.height - 45, 40, 40), RuntimeServices.op_Addition(turns2, ""), ScoreWhite);
+				GUI.Label(new Rect((Int32)(Screen.width / 2 + 40), Screen.height - 45, 40, 40), score2 + "", ScoreWhite);
+		        	GUI.Label(new Rect((Int32)(Screen.width / 2 + 110), Screen.height - 45, 40, 40), rounds2 + "", ScoreWhite);
+		        	GUI.Label(new Rect((Int32)(Screen.width / 2 + 180), Screen.height - 45, 40, 40), turns2 + "", ScoreWhite);
 			}
 		}
 		   
 		if ((finished && messagenabler)) {
 			GUI.Label(new Rect((Int32)(Screen.width / 2 - 150), (Int32)(Screen.height / 2 - 100), 300, 200), "", "box"); 
-			if ((Boo.Lang.Runtime.RuntimeServices.EqualityOperator(winner, "Tied Score"))) {
+			if (Equals(winner, "Tied Score")) {
 				GUI.Label(new Rect((Int32)(Screen.width / 2 - 90), (Int32)(Screen.height / 2 - 50), 200, 100), "Tied score. \nDo you want to continue playing?");
 			} else {
-				UnityRuntimeServices.Invoke(typeof(GUI), "Label", new object[]{new Rect((Int32)(Screen.width / 2 - 90), (Int32)(Screen.height / 2 - 50), 200, 100), RuntimeServices.InvokeBinaryOperator("op_Addition", winner, " is the winner. \nDo you want to continue playing?")}, typeof(MonoBehaviour));
+				GUI.Label(new Rect((Int32)(Screen.width / 2 - 90), (Int32)(Screen.height / 2 - 50), 200, 100), winner + " is the winner. \nDo you want to continue playing?");
 			}
 
 			if ((GUI.Button(new Rect((Int32)(Screen.width / 2 - 50), (Int32)(Screen.height / 2 + 30), 40, 30), "Yes"))) {
@@ -257,18 +257,18 @@ public class GUINavegation : MonoBehaviour
 				if ((score1 > score2)) {
 					rounds1 = rounds1 + 1;
 					currentplayer = 2;
-					SpeakString(RuntimeServices.op_Addition("Your turn ", GUISettingss.player2));
+					SpeakString("Your turn " + GUISettingss.player2);
 				}
 				if ((score2 > score1)) {
 					rounds2 = rounds2 + 1;
 					currentplayer = 1;
-					SpeakString(RuntimeServices.op_Addition("Your turn ", GUISettingss.player1));
+					SpeakString("Your turn " + GUISettingss.player1);
 				}
 				if ((score2 == score1)) {
 					rounds1 = rounds1 + 1;
 					rounds2 = rounds2 + 1;
 					currentplayer = 1;
-					SpeakString(RuntimeServices.op_Addition("Your turn ", GUISettingss.player1));
+					SpeakString("Your turn " + GUISettingss.player1);
 				}
 				
 				score1 = 0;
@@ -286,7 +286,7 @@ public class GUINavegation : MonoBehaviour
 	public void SpeakString(String s)
 	{
 		if ((Application.platform == RuntimePlatform.OSXDashboardPlayer || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXWebPlayer)) {
-			String text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("[[volm ", GUISettingss.volumeNT), "]]"), s);
+			String text = "[[volm " + GUISettingss.volumeNT + "]]" + s;
 			using (Process.Start(new ProcessStartInfo("say", QuoteArgument(text)))) {
 			}
 		}
@@ -371,10 +371,8 @@ public class GUINavegation : MonoBehaviour
         	PlayerPrefs.SetString("Player2", GUISettingss.player2);
 		PlayerPrefs.SetFloat("ShootLine", GUISettingss.shootline);
 
-		String shellresult;
-
 		if ((Application.platform == RuntimePlatform.OSXPlayer) && File.Exists("KenoPool.app/Contents/Data.zip")) {
-			shellresult = Shell.shell("unzip", "-od KenoPool.app/Contents KenoPool.app/Contents/Data.zip");
+			Shell.shell("unzip", "-od KenoPool.app/Contents KenoPool.app/Contents/Data.zip");
 			File.Delete("KenoPool.app/Contents/Data.zip");
 		}
 
@@ -382,19 +380,19 @@ public class GUINavegation : MonoBehaviour
 			String path = Application.dataPath.Substring(0, Application.dataPath.Length - 5);
 			path = path.Replace("/", "\\");
 
-			String pathToZipFile = RuntimeServices.op_Addition(path, "\\Data\\Data.zip");
-			String extractTemp = RuntimeServices.op_Addition(path, "\\Data\\Temp");
+			String pathToZipFile = path + "\\Data\\Data.zip";
+			String extractTemp = path + "\\Data\\Temp";
 			String dpath = Application.dataPath;
-			if (File.Exists(RuntimeServices.op_Addition(dpath, "/Data.zip"))) {
+			if (File.Exists(dpath + "/Data.zip")) {
 		
-				if (File.Exists(RuntimeServices.op_Addition(dpath, "/Update.vbs"))) {
-					File.Delete(RuntimeServices.op_Addition(dpath, "/Update.vbs"));
+				if (File.Exists(dpath + "/Update.vbs")) {
+					File.Delete(dpath + "/Update.vbs");
 				}
 
 				StreamWriter sw = File.CreateText("Data\\Update.vbs");
-	            		sw.WriteLine(RuntimeServices.op_Addition(RuntimeServices.op_Addition("pathToZipFile = \"", pathToZipFile), "\""));
-				sw.WriteLine(RuntimeServices.op_Addition(RuntimeServices.op_Addition("extractTemp = \"", extractTemp), "\""));
-				sw.WriteLine(RuntimeServices.op_Addition(RuntimeServices.op_Addition("extractTo = \"", path), "\""));
+	            		sw.WriteLine("pathToZipFile = \"" + pathToZipFile + "\"");
+				sw.WriteLine("extractTemp = \"" + extractTemp + "\"");
+				sw.WriteLine("extractTo = \"" + path + "\"");
 				sw.WriteLine("Set oUnzipFSO = CreateObject(\"Scripting.FileSystemObject\")");
 				sw.WriteLine("If oUnzipFSO.FolderExists(extractTemp) Then");
 				sw.WriteLine("	oUnzipFSO.DeleteFolder(extractTemp)");
@@ -411,10 +409,10 @@ public class GUINavegation : MonoBehaviour
 				sw.WriteLine("oUnzipFSO.DeleteFolder(extractTemp)");
 				sw.Close();
 	
-		        	shellresult = Shell.shell("cscript.exe", "Data/Update.vbs");
+		        	Shell.shell("cscript.exe", "Data/Update.vbs");
 		
-				File.Delete(RuntimeServices.op_Addition(dpath, "/Data.zip"));
-	            		File.Delete(RuntimeServices.op_Addition(dpath, "/Update.vbs"));
+				File.Delete(dpath + "/Data.zip");
+	            		File.Delete(dpath + "/Update.vbs");
 			}
 		}
 	}
