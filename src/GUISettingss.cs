@@ -40,25 +40,25 @@ public class GUISettingss : UnityEngine.MonoBehaviour
 		UnityEngine.GUI.skin = skinbottom;
 		selectColor = checked(4 + UnityEngine.GUI.SelectionGrid(new UnityEngine.Rect((float) (UnityEngine.Screen.width / 2 + 120), (float) (UnityEngine.Screen.height / 2 + 50), 80, 30), selectColor - 4, new string[]{ClothColor[4]}, 1));
 		UnityEngine.GUI.skin = skinrest;
-		if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(PlayIntroSound.publmayorversion, PlayIntroSound.mayorversion))
+		if (!Equals(PlayIntroSound.publmayorversion, PlayIntroSound.mayorversion))
 		{
-			UnityScript.Lang.UnityRuntimeServices.Invoke((object)typeof(UnityEngine.GUI), "Label", new object[]{new UnityEngine.Rect(checked(UnityEngine.Screen.width / 2 - 100), UnityEngine.Camera.main.pixelRect.height - 75, 350, 50), Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", (object)"There is a new game version ", PlayIntroSound.publishedversion)}, typeof(UnityEngine.MonoBehaviour));
-			object UpdaterText = string.Empty;
-			if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.OSXPlayer && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(PlayIntroSound.gameversion, PlayIntroSound.previousversion))
+			UnityEngine.GUI.Label(new UnityEngine.Rect(checked(UnityEngine.Screen.width / 2 - 100), UnityEngine.Camera.main.pixelRect.height - 75, 350, 50), "There is a new game version " + PlayIntroSound.publishedversion);
+			string UpdaterText = string.Empty;
+			if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.OSXPlayer && Equals(PlayIntroSound.gameversion, PlayIntroSound.previousversion))
 			{
 				UpdaterText = " Updater";
 			}
-			if (UnityEngine.GUI.Button(new UnityEngine.Rect(checked(UnityEngine.Screen.width / 2 - 75), UnityEngine.Camera.main.pixelRect.height - 50, 150, 20), Boo.Lang.Runtime.RuntimeServices.op_Addition("Download", UpdaterText)))
+			if (UnityEngine.GUI.Button(new UnityEngine.Rect(checked(UnityEngine.Screen.width / 2 - 75), UnityEngine.Camera.main.pixelRect.height - 50, 150, 20), "Download" + UpdaterText))
 			{
 				if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.OSXDashboardPlayer)
 				{
 					UnityEngine.Application.OpenURL("http://www.games.example/Billiards/downloads/MacWidget/Billiards.wdgt.zip");
 				}
-				if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.OSXPlayer && Boo.Lang.Runtime.RuntimeServices.EqualityOperator(PlayIntroSound.gameversion, PlayIntroSound.previousversion))
+				if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.OSXPlayer && Equals(PlayIntroSound.gameversion, PlayIntroSound.previousversion))
 				{
 					UnityEngine.Application.OpenURL("http://www.games.example/Billiards/downloads/MacOSX/Billiards_Updater.zip");
 				}
-				if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.OSXPlayer && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(PlayIntroSound.gameversion, PlayIntroSound.previousversion))
+				if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.OSXPlayer && !Equals(PlayIntroSound.gameversion, PlayIntroSound.previousversion))
 				{
 					UnityEngine.Application.OpenURL("http://www.games.example/Billiards/downloads/MacOSX/Billiards.zip");
 				}
