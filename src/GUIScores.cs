@@ -66,7 +66,7 @@ public class GUIScores : UnityEngine.MonoBehaviour
 		UnityEngine.GUI.skin = skinrest;
 		if (!posted && points > 0 && points > lastscore && Boo.Lang.Runtime.RuntimeServices.ToBool(GUIAbout.unlocked))
 		{
-			UnityEngine.GUI.Label(checked(new UnityEngine.Rect((float) (UnityEngine.Screen.width / 2 - 110), (float) (UnityEngine.Screen.height / 2 - 210), 400, 40)), Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("                    Your Score: ", (object) points), "\nWrite in your name and post your score"));
+			UnityEngine.GUI.Label(checked(new UnityEngine.Rect((float) (UnityEngine.Screen.width / 2 - 110), (float) (UnityEngine.Screen.height / 2 - 210), 400, 40)), "                    Your Score: " + points + "\nWrite in your name and post your score");
 			nameString = UnityEngine.GUI.TextField(checked(new UnityEngine.Rect((float) (UnityEngine.Screen.width / 2 - 110), (float) (UnityEngine.Screen.height / 2 - 170), 180, 30)), nameString);
 			if (UnityEngine.GUI.Button(checked(new UnityEngine.Rect((float) (UnityEngine.Screen.width / 2 + 75), (float) (UnityEngine.Screen.height / 2 - 170), 40, 30)), "Post") && nameString != "Your Name")
 			{
@@ -75,11 +75,11 @@ public class GUIScores : UnityEngine.MonoBehaviour
 				{
 					name = nameString.Substring(0, 19);
 				}
-				StartCoroutine_Auto(postScore(name, (object) points));
+				StartCoroutine_Auto(postScore(name, points));
 				posted = true;
 				if (points > secondscore)
 				{
-					StartCoroutine_Auto(postWinner(PlayIntroSound.theemail, name, (object) points));
+					StartCoroutine_Auto(postWinner(PlayIntroSound.theemail, name, points));
 				}
 				StartCoroutine_Auto(getScores());
 			}
@@ -89,7 +89,7 @@ public class GUIScores : UnityEngine.MonoBehaviour
 			UnityEngine.GUI.Label(checked(new UnityEngine.Rect((float) (UnityEngine.Screen.width / 2 - 110), (float) (UnityEngine.Screen.height / 2 - 170), 400, 40)), "                  Top 100 Scores");
 		}
 		scrollViewVector = checked(UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect((float) (UnityEngine.Screen.width / 2 - 110), (float) (UnityEngine.Screen.height / 2 - 130), 220, 250), scrollViewVector, new UnityEngine.Rect((float) 0, (float) 0, 200, checked(linecount * 16))));
-		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float) 0, (float) 0, 200, checked(linecount * 16)), (string) Boo.Lang.Runtime.RuntimeServices.Coerce(puntajes, typeof(string)), CustomTextBox);
+		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float) 0, (float) 0, 200, checked(linecount * 16)), (string) puntajes, CustomTextBox);
 		UnityEngine.GUI.EndScrollView();
 	}
 	
