@@ -1,7 +1,7 @@
 using System.IO.Compression;
 using Xunit;
 
-// The jobs that run on macOS only, on the platform setting and the stand-ins for `say` and `pbpaste`.
+// What runs on macOS only, on the platform setting and the stand-ins for `say` and `pbpaste`.
 public class PlatformTests : IClassFixture<WebFixture>
 {
 	private readonly Web web;

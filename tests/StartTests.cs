@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-// The jobs from the start: the host program run as the README starts it, on the web stand-in.
+// From the start: the host program run as the README starts it, on the web stand-in.
 public class StartTests : IClassFixture<WebFixture>
 {
 	private readonly Web web;
